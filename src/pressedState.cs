@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// Placeholder behaviour with no logic.
+/// </summary>
+public class pressedState : StateMachineBehaviour
+{
+
+}
