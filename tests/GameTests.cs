@@ -84,6 +84,7 @@ public class GameTests
         var now = DateTime.Now;
         bool allowed = now.DayOfWeek is DayOfWeek.Friday or DayOfWeek.Saturday or DayOfWeek.Sunday && now.Hour == 20;
         Assert.Equal(minor && !allowed, Application.quitRequested);
+        Assert.True(Fangchenmi.instance);
     }
 
     [Fact]
