@@ -141,9 +141,7 @@ namespace UnityEngine
         internal static GameObject Clone(GameObject original)
         {
             var map = new Dictionary<Object, Object>();
-            loading = true;
             var root = Copy(original, map);
-            loading = false;
             root.transform.parent = null;
             foreach (var c in map.Values.OfType<Component>())
             {

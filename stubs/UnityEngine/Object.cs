@@ -80,12 +80,13 @@ namespace UnityEngine
 
         public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
 
-        // Calls the named method on every script of the object, as an animation event does.
-        public void SendMessage(string methodName)
+        // Calls the named method on every script of the object, as an animation event or a
+        // trigger message does.
+        public void SendMessage(string methodName, object value = null)
         {
             foreach (var c in components.ToList())
             {
-                Engine.Call(c, methodName);
+                Engine.Call(c, methodName, value);
             }
         }
     }

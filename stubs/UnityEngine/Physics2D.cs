@@ -89,7 +89,7 @@ namespace UnityEngine
             {
                 if (to.gameObject.activeInHierarchy)
                 {
-                    to.gameObject.components.OfType<MonoBehaviour>().ToList().ForEach(m => Engine.Call(m, message, other));
+                    to.gameObject.SendMessage(message, other);
                 }
             }
         }
