@@ -156,7 +156,6 @@ public static class Host
         fade.text = Make("Text", 0, 0, fade.gameObject).AddComponent<Text>();
         fade.Storys = new[] { "Light and shadow were one.", "Then the shadow fell below." };
         fade.JumpTextButton = Make("Skip", 0, 0, fade.gameObject);
-        fade.sceneStarting = false;
         main = Make("MainController", 0, 0).AddComponent<MainController>();
         main.fade = fade;
         main.player = Body("Player", 0.5f, true);

@@ -10,7 +10,7 @@ public class SceneFadeInOut : MonoBehaviour
 {
 
     public float fadeSpeed = 1.5f;
-    public bool sceneStarting = true;
+    public bool sceneStarting;
     public bool sceneEnding;
     private RawImage rawImage;
 

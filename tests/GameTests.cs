@@ -95,6 +95,7 @@ public class GameTests
         Assert.Equal(fade.Storys[0], fade.text.text);
         Play("wait 245");
         Assert.Equal(fade.Storys[0], fade.text.text);
+        Assert.Equal(1f, fade.GetComponent<RawImage>().color.a);
         Play("wait 10");
         Assert.Equal(fade.Storys[1], fade.text.text);
         Play("wait 250", "wait 110");
