@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class Fangchenmi : MonoBehaviour
 {
-    private string id;
+    private string birthYear;
     public GameObject fang;
     public InputField IDtext;
     public InputField Nametext;
@@ -24,7 +24,7 @@ public class Fangchenmi : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
     }
 
-    bool isTrue;
+    bool isAdult;
 
     void Start()
     {
@@ -37,32 +37,32 @@ public class Fangchenmi : MonoBehaviour
             Destroy(this.gameObject);
         }
 
-        isTrue = true;
+        isAdult = true;
         if (PlayerPrefs.HasKey("IdCard"))
         {
             // Characters 6 to 9 are the birth year; age is current year minus it, so someone born
             // late in the year counts one year older. Example: 2030 minus 2012 gives 18.
-            id = PlayerPrefs.GetString("IdCard").Substring(6, 4);
-            int h = (int.Parse(DateTime.Now.ToString("yyyy")) - int.Parse(id));
-            print(h);
-            if (h >= 18)
+            birthYear = PlayerPrefs.GetString("IdCard").Substring(6, 4);
+            int age = (int.Parse(DateTime.Now.ToString("yyyy")) - int.Parse(birthYear));
+            print(age);
+            if (age >= 18)
             {
-                isTrue = true;
+                isAdult = true;
             }
             else
             {
-                isTrue = false;
+                isAdult = false;
             }
             // A stored ID skips the form and goes straight to scene 1.
             SceneManager.LoadScene(1);
             fang.gameObject.SetActive(false);
         }
     }
-    private int wek;
+    private int weekDay;
 
     void Update()
     {
-        if (isTrue)
+        if (isAdult)
         {
 
             return;
@@ -70,15 +70,15 @@ public class Fangchenmi : MonoBehaviour
         else
         {
             // Without an ID no check applies, so the form scene is never closed.
-            if (id == null)
+            if (birthYear == null)
             {
                 return;
             }
 
             // DayOfWeek numbers Sunday 0, Friday 5, Saturday 6; other days quit.
-            wek = (int)System.DateTime.Now.DayOfWeek;
+            weekDay = (int)System.DateTime.Now.DayOfWeek;
 
-            if (wek != 5 && wek != 6 && wek != 0)
+            if (weekDay != 5 && weekDay != 6 && weekDay != 0)
             {
                 Application.Quit();
                 print("不是周五周六周天关闭游戏");
@@ -102,18 +102,18 @@ public class Fangchenmi : MonoBehaviour
         {
             // Extracted only after CheckIDCard18 passes, so the substring and parse cannot throw
             // here.
-            id = IDtext.text.Substring(6, 4);
+            birthYear = IDtext.text.Substring(6, 4);
             PlayerPrefs.SetString("IdCard", IDtext.text);
-            int h = (int.Parse(DateTime.Now.ToString("yyyy")) - int.Parse(id));
-            print(h);
-            if (h >= 18)
+            int age = (int.Parse(DateTime.Now.ToString("yyyy")) - int.Parse(birthYear));
+            print(age);
+            if (age >= 18)
             {
-                isTrue = true;
+                isAdult = true;
                 SceneManager.LoadScene(1);
             }
             else
             {
-                isTrue = false;
+                isAdult = false;
                 SceneManager.LoadScene(1);
             }
             fang.SetActive(false);
