@@ -8,7 +8,7 @@ using UnityEngine;
 public class MainController : MonoBehaviour
 {
     public GameObject[] Levels;
-    private int indexL;
+    private int levelIndex;
     public SceneFadeInOut fade;
 
     public GameObject NowLevel;
@@ -30,9 +30,9 @@ public class MainController : MonoBehaviour
     {
         // Set in Awake so triggers in the first level find Instance.
         Instance = this;
-        indexL = 0;
+        levelIndex = 0;
         fade.gameObject.SetActive(true);
-        NowLevel = Instantiate(Levels[indexL]);
+        NowLevel = Instantiate(Levels[levelIndex]);
         NowLevel.SetActive(true);
         player.transform.position = new Vector3(-20, player.transform.position.y, 0);
         player.SetActive(true);
@@ -63,10 +63,10 @@ public class MainController : MonoBehaviour
         fade.sceneEnding = true;
         yield return new WaitForSeconds(1.5f);
         //删除关卡
-        Destroy(NowLevel.gameObject);
-        indexL++;
+        Destroy(NowLevel);
+        levelIndex++;
         // Past the last level the screen stays dark with closing text and no new level or player.
-        if(indexL>=Levels.Length)
+        if(levelIndex>=Levels.Length)
         {
             print("最后一关");
             // EndScene sets sceneStarting on reaching black, which fades the screen back in.
@@ -74,7 +74,7 @@ public class MainController : MonoBehaviour
             fade.text.text = "未完待续";
             yield break;
         }
-        NowLevel = Instantiate(Levels[indexL]);
+        NowLevel = Instantiate(Levels[levelIndex]);
         NowLevel.SetActive(true);
         player.transform.position = new Vector3(-20, player.transform.position.y, 0);
         player.SetActive(true);
