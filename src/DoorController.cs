@@ -13,7 +13,7 @@ public class DoorController : MonoBehaviour
     private void Start()
     {
         GetComponent<BoxCollider2D>().enabled = false;
-        OpenItem.gameObject.SetActive(false);
+        OpenItem.SetActive(false);
     }
 
     private void OnTriggerEnter2D(Collider2D collision)
@@ -29,7 +29,7 @@ public class DoorController : MonoBehaviour
         // Guards against replaying the sound and effect when several switches call this.
         if(!GetComponent<BoxCollider2D>().enabled)
         {
-            OpenItem.gameObject.SetActive(true);
+            OpenItem.SetActive(true);
             GetComponent<BoxCollider2D>().enabled = true;
             AudioManger.current.PlayOpenDoor();
         }

@@ -55,7 +55,7 @@ public class Fangchenmi : MonoBehaviour
             }
             // A stored ID skips the form and goes straight to scene 1.
             SceneManager.LoadScene(1);
-            fang.gameObject.SetActive(false);
+            fang.SetActive(false);
         }
     }
     private int weekDay;

@@ -12,10 +12,10 @@ public class LitLightController : MonoBehaviour
 
     private void OnTriggerEnter2D(Collider2D collision)
     {
-        if(collision.name==triggerName&&!ShowItem.gameObject.activeSelf)
+        if(collision.name==triggerName&&!ShowItem.activeSelf)
         {
             GetComponent<SpriteRenderer>().sprite = sprite;
-            ShowItem.gameObject.SetActive(true);
+            ShowItem.SetActive(true);
             //　　播放声音
             AudioManger.current.PlayLight();
         }

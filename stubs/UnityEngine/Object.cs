@@ -50,7 +50,6 @@ namespace UnityEngine
         internal bool kept;
         internal List<Component> components = new List<Component>();
         public Transform transform;
-        public GameObject gameObject => this;
 
         public GameObject(string name)
         {
