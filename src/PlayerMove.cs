@@ -110,10 +110,6 @@ public class PlayerMove : MonoBehaviour
         {
             h = uiInput.h;
         }
-        if (uiInput.h != 0)
-        {
-            h = uiInput.h;
-        }
         // In a shadow zone, horizontal input is reversed.
         if (!isTrue)
         {
